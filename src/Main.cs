@@ -746,7 +746,7 @@ public class Main : MonoBehaviour, IStoreListener
         Persistent.Data.firstStats = true;
 
         int j = 0;
-        for (AchievementsMenu.StringId stringId = AchievementsMenu.StringId.TutorialCompleted; stringId < AchievementsMenu.StringId.StringIdCount; ++stringId)
+        for (AchievementsMenu.StringId stringId = AchievementsMenu.StringId.TutorialCompleted; stringId < AchievementsMenu.StringId.COUNT; ++stringId)
         {
             bytes[i + (j >> 3)] = (byte)(bytes[i + (j >> 3)] | ((AchievementsMenu.IsCompleted(stringId)) ? 1 << (j & 7) : 0));
             j += 1;
@@ -1147,6 +1147,7 @@ public class Main : MonoBehaviour, IStoreListener
         screenWidth = 1;
         screenHeight = 1;
         SelectMenu((Persistent.Data.langSelected == true) ? Menu.Main : Menu.LocalizationMenu);
+        InitializePurchasing();
 
         HintBonusNotificationText.text = Localization.Instance().GetText(Localization.TextID.HintIcon);
         HintBonusNotification.SetActive(false);
