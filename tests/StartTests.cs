@@ -28,10 +28,12 @@ public class StartTests
         using (var scene = new Scene())
         {
             Main.Persistent.Data.langSelected = true;
+            Main.Persistent.Data.firstTime = true;
             scene.Run("click Main.OnMainMenu", "wait 3");
             Assert.StartsWith("== Main ==", scene.Last);
             Assert.Contains("Title: Corners", scene.Last);
-            Assert.Contains(Resources.Instance().GetPlayerName(), scene.Last);
+            Assert.Contains(Resources.GetCurrentPlatformIcon() + " " + Resources.Instance().GetPlayerName(), scene.Last);
+            Assert.Contains("EnvelopCount: 1", scene.Last);
         }
     }
 }
