@@ -261,9 +261,11 @@ public class Host
         return System.Convert.ChangeType(arg, type, System.Globalization.CultureInfo.InvariantCulture);
     }
 
+    /// <summary>Presses the row that shows TEXT; `#N` presses the N-th row, for rows with no text (tint tiles).</summary>
     void Tap(string text)
     {
         var rows = CurrentScreen.GetComponentsInChildren<Button>();
+        if (text.StartsWith("#")) { rows[int.Parse(text.Substring(1)) - 1].onClick.Invoke(); return; }
         var row = rows.FirstOrDefault(b => b.gameObject.GetComponentsInChildren<Text>().Any(t => t.text.Trim() == text))
             ?? rows.First(b => b.gameObject.GetComponentsInChildren<Text>().Any(t => t.text.Contains(text)));
         row.onClick.Invoke();

@@ -17,10 +17,12 @@ public class Scene : IDisposable
         Start(server);
     }
 
-    /// <summary>A new start on the same folder; Persistent.Data outlives a scene, so it is reset first.</summary>
+    /// <summary>A new start on the same folder; Persistent.Data and the achievement banner's state
+    /// outlive a scene, so they are reset first.</summary>
     public void Start(string server = null)
     {
         Main.Persistent.Data = new Main.Persistent();
+        typeof(AchievementsMenu).TypeInitializer.Invoke(null, null);
         Main.shareware = true;
         Host = new Host(Data, server);
         Host.Frame();
