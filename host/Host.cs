@@ -48,7 +48,6 @@ public class Host
         { "TintColorMenu.Prefab1", typeof(TintColorItemControllerRandom) },
     };
 
-    readonly Sprite blank = new Sprite { name = "placeholder" };
     int colorSeed;
 
     public Main Main { get; private set; }
@@ -171,7 +170,8 @@ public class Host
     object Make(GameObject holder, Type type, string name, string key)
     {
         if (type == typeof(Color)) return Color.HSVToRGB((colorSeed++ * 0.27f) % 1f, 0.6f, 0.8f);
-        if (type == typeof(Sprite)) return blank;
+        // Blank art, named after its slot (e.g. HintSprites3) so that what a renderer shows can be told.
+        if (type == typeof(Sprite)) return new Sprite { name = name };
         if (type == typeof(Material)) return new Material((Shader)null) { name = name };
         if (type == typeof(Shader)) return new Shader { name = name };
         if (type == typeof(AudioClip)) return new AudioClip { name = name };

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -17,10 +18,13 @@ public class Scene : IDisposable
         Start(server);
     }
 
-    /// <summary>A new start on the same folder; Persistent.Data outlives a scene, so it is reset first.</summary>
+    /// <summary>A new start on the same folder; Persistent.Data and the achievement banner's statics
+    /// outlive a scene, so they are reset first.</summary>
     public void Start(string server = null)
     {
         Main.Persistent.Data = new Main.Persistent();
+        foreach (var f in typeof(AchievementsMenu).GetFields(BindingFlags.Static | BindingFlags.NonPublic))
+            f.SetValue(null, f.GetValue(null) is bool[] b ? new bool[b.Length] : f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
         Main.shareware = true;
         Host = new Host(Data, server);
         Host.Frame();
