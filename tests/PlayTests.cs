@@ -211,6 +211,15 @@ public class PlayTests
             Assert.False(logic.IsCompleted());
             scene.Run("drag obj5 obj7");
             Assert.True(logic.IsCompleted());
+
+            // A tutorial played again ends on the game modes without a second hint.
+            Main.Persistent.Data.tutorialDone = true;
+            scene.Run("wait 3");
+            Main.Instance().IncreaseLevel();
+            logic.Reload();
+            Solve(scene);
+            Assert.StartsWith("== GameMode ==", scene.Run("wait 3"));
+            Assert.Equal(0, Main.Persistent.Data.NbrHints);
         }
     }
 
