@@ -82,6 +82,10 @@ public class Host
 
         var objects = new[] { root, camera.gameObject }.Concat(menus).ToArray();
         foreach (var go in objects) FillTree(go);
+        // The world leaderboard's lists sit in their sections, which OnToggleSection shows in turn.
+        var world = menus[(int)Main.Menu.Leaderboards].GetComponent<WorldLeaderboardsMenu>();
+        world.ContentPanel.transform.SetParent(world.AchievementsSection.transform);
+        world.ContentPanelHighScore.transform.SetParent(world.HighScoreSection.transform);
         Engine.LoadScene(objects);
     }
 
@@ -193,7 +197,10 @@ public class Host
         row.AddComponent<Image>();
         var controller = Rows.TryGetValue(key, out var t) ? t : Rows[key.TrimEnd('0', '1')];
         FillTree(row);
-        Fill(row.AddComponent(controller));
+        var rowController = row.AddComponent(controller);
+        // A Button field of the row's controller (MessageController.ButtonAction) is the row itself.
+        foreach (var f in controller.GetFields().Where(f => f.FieldType == typeof(Button))) f.SetValue(rowController, row.GetComponent<Button>());
+        Fill(rowController);
         return row;
     }
 

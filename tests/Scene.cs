@@ -17,10 +17,13 @@ public class Scene : IDisposable
         Start(server);
     }
 
-    /// <summary>A new start on the same folder; Persistent.Data outlives a scene, so it is reset first.</summary>
+    /// <summary>A new start on the same folder; Persistent.Data outlives a scene, so it is reset first
+    /// (without the message history, which Load sizes once the scene's quotes are read).</summary>
     public void Start(string server = null)
     {
-        Main.Persistent.Data = new Main.Persistent();
+        Main.Persistent.Data = new Main.Persistent { messagesHistory = null };
+        // So does the achievement banner's state: a running announcement would cover the next titles.
+        typeof(AchievementsMenu).TypeInitializer.Invoke(null, null);
         Main.shareware = true;
         Host = new Host(Data, server);
         Host.Frame();

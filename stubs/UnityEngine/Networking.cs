@@ -33,9 +33,10 @@ namespace UnityEngine.Networking
 
         public static string EscapeURL(string s) { return Uri.EscapeDataString(s).Replace("%20", "+"); }
 
+        /// <summary>A file is read at once (the host's frames take no real time); http(s) goes on in the background.</summary>
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
-            return new UnityWebRequestAsyncOperation { task = Task.Run(Fetch) };
+            return new UnityWebRequestAsyncOperation { task = Fetch() };
         }
 
         private async Task Fetch()
