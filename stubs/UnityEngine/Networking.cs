@@ -24,9 +24,6 @@ namespace UnityEngine.Networking
         public string url { get; }
         public DownloadHandler downloadHandler { get; } = new DownloadHandler();
         public bool isNetworkError { get; private set; }
-        public bool isHttpError { get; private set; }
-        public long responseCode { get; private set; }
-        public string error { get; private set; }
 
         private UnityWebRequest(string url) { this.url = url; }
         public static UnityWebRequest Get(string url) { return new UnityWebRequest(url); }
@@ -47,20 +44,16 @@ namespace UnityEngine.Networking
                 if (uri.IsFile)
                 {
                     downloadHandler.data = File.ReadAllBytes(uri.LocalPath);
-                    responseCode = 200;
                     return;
                 }
                 using (var response = await client.GetAsync(uri))
                 {
-                    responseCode = (long)response.StatusCode;
-                    isHttpError = responseCode >= 400;
                     downloadHandler.data = await response.Content.ReadAsByteArrayAsync();
                 }
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 isNetworkError = true;
-                error = e.Message;
             }
         }
 

@@ -85,7 +85,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { Console.Error.WriteLine(message); }
-        public static void LogError(object message) { Console.Error.WriteLine(message); }
         public static void LogException(Exception e) { Console.Error.WriteLine(e); }
     }
 
@@ -166,18 +165,11 @@ namespace UnityEngine
 
     public class AudioSource : Behaviour
     {
-        private float started = -1;
+        private float playedAt = -1;
         public AudioClip clip;
-        public float volume = 1;
-        public bool mute;
-        public void Play() { started = Time.timeSinceLevelLoad; }
-        public void Stop() { started = -1; }
+        public void Play() { playedAt = Time.timeSinceLevelLoad; }
         public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { }
-        public float time
-        {
-            get { return isPlaying ? Time.timeSinceLevelLoad - started : 0; }
-            set { started = Time.timeSinceLevelLoad - value; }
-        }
-        public bool isPlaying { get { return started >= 0 && clip != null && Time.timeSinceLevelLoad - started < clip.length; } }
+        public float time { get { return isPlaying ? Time.timeSinceLevelLoad - playedAt : 0; } }
+        public bool isPlaying { get { return playedAt >= 0 && clip != null && Time.timeSinceLevelLoad - playedAt < clip.length; } }
     }
 }
