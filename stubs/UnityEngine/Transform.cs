@@ -8,12 +8,11 @@ namespace UnityEngine
     public class Transform : Component, IEnumerable
     {
         private readonly List<Transform> children = new List<Transform>();
-        private readonly GameObject owner;
         public Transform parent { get; private set; }
         public Vector3 position;
         public Vector3 localScale = Vector3.one;
 
-        internal Transform(GameObject go) { owner = go; Attach(go); }
+        internal Transform(GameObject go) { Attach(go); }
 
         public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 
@@ -23,7 +22,7 @@ namespace UnityEngine
             parent = newParent;
             if (parent == null) return;
             parent.children.Add(this);
-            if (parent.gameObject.inScene && !owner.inScene) Engine.Activate(owner);
+            if (parent.gameObject.inScene && !gameObject.inScene) Engine.Activate(gameObject);
         }
 
         public void Translate(float x, float y, float z) { position += new Vector3(x, y, z); }
