@@ -300,8 +300,8 @@ public class GameLevelSelection : MonoBehaviour
                 int h = delta.Hours;
 
                 // Once lastPlayDate is reached or passed, the daily set is regenerated and the
-                // list and counter are reset. Before that, delta is negative, so the minutes and
-                // seconds are negated for display while the hours are not.
+                // list and counter are reset. Before that, delta is negative, so the hours, minutes
+                // and seconds are negated for display.
                 if (delta.TotalHours >= 0)
                 {
                     Logic.Instance().UpdateDaily();
@@ -310,7 +310,7 @@ public class GameLevelSelection : MonoBehaviour
                     s = m = h = 0;
                 }
                 Counter.text = Localization.Instance().GetText(Localization.TextID.TrophyIcon) + "  " + counter + "/" + nbr + "  " + Localization.Instance().GetText(Localization.TextID.TrophyIcon) + 
-                    "        " + Localization.Instance().GetText(Localization.TextID.NextUpdateIcon) + "  " + string.Format("{0:00}:{1:00}:{2:00}", h, -m, -s) + "  " + Localization.Instance().GetText(Localization.TextID.RefreshIcon);
+                    "        " + Localization.Instance().GetText(Localization.TextID.NextUpdateIcon) + "  " + string.Format("{0:00}:{1:00}:{2:00}", -h, -m, -s) + "  " + Localization.Instance().GetText(Localization.TextID.RefreshIcon);
             }
         }
         else if (Main.Instance().GetMode() == Main.Mode.News)

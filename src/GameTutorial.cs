@@ -542,7 +542,7 @@ public class GameTutorial : MonoBehaviour
 
 		time = 0.0f;
 		currentStep = Step.SixthLevelPlay;
-		HintTutorialScript.GenerateSeventhLevel();
+		HintTutorialScript.GenerateSixthLevel();
 
 		Info.text = Localization.Instance().GetText(Localization.TextID.TutorialLevel5);
 

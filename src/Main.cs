@@ -445,6 +445,7 @@ public class Main : MonoBehaviour, IStoreListener
             Shadow.dailyLevels = (int[])Data.dailyLevels.Clone();
             Shadow.newsLevels = (int[])Data.newsLevels.Clone();
 
+            Shadow.messages = new Message[Data.messages.Length];
             for (int i = 0; i < Data.messages.Length; ++i)
                 Shadow.messages[i] = Data.messages[i].Clone();
 
@@ -599,7 +600,10 @@ public class Main : MonoBehaviour, IStoreListener
                 }
             }
             catch (Exception)
-            { }
+            {
+                // Nothing was written: a fresh Shadow makes the next Save try again.
+                Shadow = new Persistent();
+            }
 
             Main.Instance().UploadStats();
         }
@@ -938,17 +942,17 @@ public class Main : MonoBehaviour, IStoreListener
         screenHeight = Screen.height;
         screenRatio = ((float)screenWidth / (float)screenHeight);
 
-        float halfCameraHeight = Camera.main.orthographicSize;
-        float yHeight = halfCameraHeight * 2;
-        float xSize = (yHeight) / Screen.height * Screen.width;
-        Background.transform.localScale = new Vector3(xSize / Background.sprite.bounds.size.x, yHeight / Background.sprite.bounds.size.y, 1);
-
         float screenBoxRatio = 7f;
         if (screenRatio < (9f / 16f))
         {
             screenBoxRatio += ((9f / 16f) - screenRatio) * 16;
         }
         Camera.main.orthographicSize = screenBoxRatio;
+
+        float halfCameraHeight = Camera.main.orthographicSize;
+        float yHeight = halfCameraHeight * 2;
+        float xSize = (yHeight) / Screen.height * Screen.width;
+        Background.transform.localScale = new Vector3(xSize / Background.sprite.bounds.size.x, yHeight / Background.sprite.bounds.size.y, 1);
     }
 
     void UpdateBatteryMode()
@@ -1074,7 +1078,7 @@ public class Main : MonoBehaviour, IStoreListener
         Persistent.Data.messages[newIndex].xLevel = xLevel;
 
         // message text
-        int quoteIndex = UnityEngine.Random.Range(0, Quotes.Size - 1);
+        int quoteIndex = UnityEngine.Random.Range(0, Quotes.Size);
         int historyIndex = quoteIndex >> 3;
         int localFlag = 1 << (quoteIndex & 7);
 

@@ -10,8 +10,8 @@ public class PostProcess : MonoBehaviour {
     public void Start() {
         
         // The material is created before the support checks, so it exists even when the effect
-        // ends up disabled.
-        material = new Material(shader);
+        // ends up disabled; with no shader assigned there is none.
+        if (shader) material = new Material(shader);
         
         if (!SystemInfo.supportsImageEffects)  {
             enabled = false;
@@ -21,6 +21,10 @@ public class PostProcess : MonoBehaviour {
         if (!shader || !shader.isSupported)       {
             enabled = false;
         }
+    }
+
+    void OnDestroy() {
+        if (material) DestroyImmediate(material);
     }
     
     public void OnRenderImage(RenderTexture inTexture, RenderTexture outTexture) {

@@ -202,10 +202,10 @@ public class Utilities : MonoBehaviour
 		using (UnityWebRequest www = UnityWebRequest.Get(url))
 		{
 			yield return www.SendWebRequest();
-			if (!www.isNetworkError)
+			if (!www.isNetworkError && !www.isHttpError)
 			{
 				leaderboard = www.downloadHandler.data;
-				// The flag stays false on a network error. It is shared with DownloadNews.
+				// The flag stays false on a network or HTTP error. It is shared with DownloadNews.
 				downloadFinished = true;
 			}
 		}
@@ -227,8 +227,8 @@ public class Utilities : MonoBehaviour
 					using (UnityWebRequest www = UnityWebRequest.Get(url))
 					{
 						yield return www.SendWebRequest();
-						// On a network error nothing is loaded, yet the flag below is still set.
-						if (!www.isNetworkError)
+						// On a network or HTTP error nothing is loaded, yet the flag below is still set.
+						if (!www.isNetworkError && !www.isHttpError)
 						{
 							LoadXml(www.downloadHandler.text);
 							Main.Instance().WorldNews.UpdatedDate = currentTime;
@@ -251,7 +251,7 @@ public class Utilities : MonoBehaviour
 					using (UnityWebRequest www = UnityWebRequest.Get(url))
 					{
 						yield return www.SendWebRequest();
-						if (!www.isNetworkError)
+						if (!www.isNetworkError && !www.isHttpError)
 						{
 							LoadXml(www.downloadHandler.text);
 							Main.Instance().LocalNews.UpdatedDate = currentTime;
@@ -274,7 +274,7 @@ public class Utilities : MonoBehaviour
 					using (UnityWebRequest www = UnityWebRequest.Get(url))
 					{
 						yield return www.SendWebRequest();
-						if (!www.isNetworkError)
+						if (!www.isNetworkError && !www.isHttpError)
 						{
 							LoadXml(www.downloadHandler.text);
 							Main.Instance().BusinessNews.UpdatedDate = currentTime;
@@ -297,7 +297,7 @@ public class Utilities : MonoBehaviour
 					using (UnityWebRequest www = UnityWebRequest.Get(url))
 					{
 						yield return www.SendWebRequest();
-						if (!www.isNetworkError)
+						if (!www.isNetworkError && !www.isHttpError)
 						{
 							LoadXml(www.downloadHandler.text);
 							Main.Instance().TechnologyNews.UpdatedDate = currentTime;
@@ -320,7 +320,7 @@ public class Utilities : MonoBehaviour
 					using (UnityWebRequest www = UnityWebRequest.Get(url))
 					{
 						yield return www.SendWebRequest();
-						if (!www.isNetworkError)
+						if (!www.isNetworkError && !www.isHttpError)
 						{
 							LoadXml(www.downloadHandler.text);
 							Main.Instance().EntertainmentNews.UpdatedDate = currentTime;
@@ -343,7 +343,7 @@ public class Utilities : MonoBehaviour
 					using (UnityWebRequest www = UnityWebRequest.Get(url))
 					{
 						yield return www.SendWebRequest();
-						if (!www.isNetworkError)
+						if (!www.isNetworkError && !www.isHttpError)
 						{
 							LoadXml(www.downloadHandler.text);
 							Main.Instance().SportsNews.UpdatedDate = currentTime;
@@ -366,7 +366,7 @@ public class Utilities : MonoBehaviour
 					using (UnityWebRequest www = UnityWebRequest.Get(url))
 					{
 						yield return www.SendWebRequest();
-						if (!www.isNetworkError)
+						if (!www.isNetworkError && !www.isHttpError)
 						{
 							LoadXml(www.downloadHandler.text);
 							Main.Instance().ScienceNews.UpdatedDate = currentTime;
@@ -389,7 +389,7 @@ public class Utilities : MonoBehaviour
 					using (UnityWebRequest www = UnityWebRequest.Get(url))
 					{
 						yield return www.SendWebRequest();
-						if (!www.isNetworkError)
+						if (!www.isNetworkError && !www.isHttpError)
 						{
 							LoadXml(www.downloadHandler.text);
 							Main.Instance().HealthNews.UpdatedDate = currentTime;
@@ -417,7 +417,15 @@ public class Utilities : MonoBehaviour
 				XmlDocument xml = new XmlDocument();
 				// With no resolver, external resources referenced by the document are not fetched.
 				xml.XmlResolver = null;
-				xml.LoadXml(xmlText);
+				try
+				{
+					xml.LoadXml(xmlText);
+				}
+				catch (XmlException)
+				{
+					// A reply that is not XML (an error page, say) loads no news.
+					return;
+				}
 
 				foreach (XmlNode xmlNode in xml.GetElementsByTagName("item"))
 				{

@@ -125,6 +125,7 @@ public class WorldLeaderboardsMenu : MonoBehaviour
         byte[] leaderboard = Utilities.GetLeaderboard();
         if (leaderboard == null || leaderboard.Length == 0)
         {
+            Destroy(go);
             return;
         }
         
@@ -138,15 +139,15 @@ public class WorldLeaderboardsMenu : MonoBehaviour
             total = 1;
         }
 
+        // One is added so the player is counted among the users.
+        realUserCount.text = Localization.Instance().GetText(Localization.TextID.UsersIcon) + "\n" + (count+1);        
+
         // Count is raised to at least 512 so that the scaled position formula below keeps a range
         // of at least 256 places beyond the top 256.
         if (count < 512) 
         {
             count = 512;
         }
-        
-        // One is added so the player is counted among the users.
-        realUserCount.text = Localization.Instance().GetText(Localization.TextID.UsersIcon) + "\n" + (count+1);        
 
         // extrapolate player position based on scaled scoreboard
         playerPos = count - (count-256) * currentDelta0Completed / total;
@@ -174,7 +175,7 @@ public class WorldLeaderboardsMenu : MonoBehaviour
         }
 
         // At position 0 the player is instead inserted through AddHighScores when the list reaches
-        // slot 0, so no header row is added here.
+        // slot 0, so the header row is dropped here.
         if (playerPos != 0)
         {
             hsc.Id = 0;
@@ -185,6 +186,10 @@ public class WorldLeaderboardsMenu : MonoBehaviour
             go.transform.SetParent(ContentPanelHighScore.transform);
             go.transform.localScale = Vector3.one;
         }        
+        else
+        {
+            Destroy(go);
+        }
     }
 
     private void AddPlayerHighScores(bool bottom) 

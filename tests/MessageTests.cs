@@ -25,6 +25,13 @@ public class MessageTests
             Assert.StartsWith("== MessageMenu ==", scene.Host.Screen());
             Assert.Contains("Message: " + Thanks + "\nButtonText: Completed", scene.Last);
             Assert.Equal(1, Main.Persistent.Data.NbrMessageCompleted);
+
+            // A message that alone changed since the last save is written too.
+            Main.Persistent.Save();
+            Main.Persistent.Data.messages.First(m => m.thanksLevel).completed = false;
+            scene.Run("quit");
+            scene.Start();
+            Assert.False(Main.Persistent.Data.messages.First(m => m.thanksLevel).completed);
         }
     }
 

@@ -45,6 +45,8 @@ public class PlayTests
             {
                 Assert.Equal(level, Main.Instance().GetLevelCount());
                 Assert.False(Logic.Instance().IsCompleted());
+                // Levels 4 to 6 show two corners' hints, from level 7 on all four.
+                if (level >= 5) Assert.Equal(level == 5 ? 10 : 20, GameTutorial.Instance().HintTutorialScript.Objects.Count(o => o.enabled));
                 // The first two levels play their scripted intro, which ends by unsolving the corner.
                 if (level < 2) Assert.Contains(level == 0 ? "Indicators0: 1 {-1}" : "Indicators0: 6 {+1}", scene.Run("wait 25"));
                 Solve(scene);
@@ -65,7 +67,9 @@ public class PlayTests
             Main.Persistent.Data.langSelected = true;
             Main.Persistent.Data.EasyLevelMasks[0] = 0x0B;
             Main.Persistent.Data.NbrHints = 2;
-            scene.Run("click Main.OnGameModeMenu", "wait 0.5");
+            Main.Persistent.Data.lastVideoPlayed = System.DateTime.Now.AddMinutes(90.5);
+            scene.Run("click Main.OnGameModeMenu", "wait 1.1");
+            Assert.Contains("  01:30:", scene.Last);
             Assert.StartsWith("== GameMode ==", scene.Last);
             Assert.Contains("LevelEasyCompletion: 0.6%", scene.Last);
             Assert.Contains("LevelHardCompletion: 0%", scene.Last);

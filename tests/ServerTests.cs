@@ -43,7 +43,8 @@ public class ServerTests
             Assert.Contains(Line(names.GetNameFromId(0x7F4A7C15), 2, Localization.TextID.WindowsIcon, 305), scene.Last);
             // The player, unranked among so few, heads the list and closes it at the extrapolated place.
             Assert.Equal(2, scene.Last.Split('\n').Count(l => l == "Position: #513"));
-            Assert.Contains("realUserCount: " + Localization.Instance().GetText(Localization.TextID.UsersIcon) + "\\n513", scene.Last);
+            // The label shows the real users and the player, not the count raised for the extrapolation.
+            Assert.Contains("realUserCount: " + Localization.Instance().GetText(Localization.TextID.UsersIcon) + "\\n3", scene.Last);
 
             scene.Run("click WorldLeaderboardsMenu.OnToggleSection");
             Assert.Contains("WorldCompleted: 50%", scene.Last);

@@ -24,6 +24,7 @@ namespace UnityEngine.Networking
         public string url { get; }
         public DownloadHandler downloadHandler { get; } = new DownloadHandler();
         public bool isNetworkError { get; private set; }
+        public bool isHttpError { get; private set; }
 
         private UnityWebRequest(string url) { this.url = url; }
         public static UnityWebRequest Get(string url) { return new UnityWebRequest(url); }
@@ -49,6 +50,7 @@ namespace UnityEngine.Networking
                 using (var response = await client.GetAsync(uri))
                 {
                     downloadHandler.data = await response.Content.ReadAsByteArrayAsync();
+                    isHttpError = (int)response.StatusCode >= 400;
                 }
             }
             catch (Exception)
