@@ -119,13 +119,9 @@ public class WorldLeaderboardsMenu : MonoBehaviour
     
     private void AddHighScoresHeader()
     {
-        GameObject go = Instantiate(PrefabHighScoreHeader);
-        HighScoreController hsc = go.GetComponent<HighScoreController>();
-        
         byte[] leaderboard = Utilities.GetLeaderboard();
         if (leaderboard == null || leaderboard.Length == 0)
         {
-            Destroy(go);
             return;
         }
         
@@ -175,9 +171,11 @@ public class WorldLeaderboardsMenu : MonoBehaviour
         }
 
         // At position 0 the player is instead inserted through AddHighScores when the list reaches
-        // slot 0, so the header row is dropped here.
+        // slot 0, so no header row is added here.
         if (playerPos != 0)
         {
+            GameObject go = Instantiate(PrefabHighScoreHeader);
+            HighScoreController hsc = go.GetComponent<HighScoreController>();
             hsc.Id = 0;
             hsc.User.text = "<b>" + Localization.Instance().GetText(Localization.TextID.StatsIcon) + "  " + Resources.Instance().GetPlayerName() + "</b>";
             hsc.Position.text = "#" + (playerPos+1);
@@ -186,10 +184,6 @@ public class WorldLeaderboardsMenu : MonoBehaviour
             go.transform.SetParent(ContentPanelHighScore.transform);
             go.transform.localScale = Vector3.one;
         }        
-        else
-        {
-            Destroy(go);
-        }
     }
 
     private void AddPlayerHighScores(bool bottom) 
