@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// J23: the message encodings.
+// The message encodings.
 public class EncodingTests
 {
     [Fact]

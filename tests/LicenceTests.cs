@@ -2,7 +2,7 @@ using System;
 using UnityEngine.Purchasing;
 using Xunit;
 
-// J17, J18 and J21: registration, the in-app store and the modes gated by the licence.
+// Registration, the in-app store and the modes gated by the licence.
 public class LicenceTests
 {
     static string Text(Localization.TextID id) { return Localization.Instance().GetText(id).Replace("\n", "\\n"); }

@@ -3,7 +3,7 @@ using System.Linq;
 using Xunit;
 using ID = Localization.TextID;
 
-// J9 to J14, J19 and J22: options, tint, credits, achievements, stats, social, save and load, links and quit.
+// Options, tint, credits, achievements, stats, social, save and load, links and quit.
 public class MenuTests
 {
     static string T(ID id) { return Localization.Instance().GetText(id); }

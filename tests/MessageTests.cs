@@ -1,7 +1,7 @@
 using System.Linq;
 using Xunit;
 
-// J16: the messages.
+// The messages.
 public class MessageTests
 {
     const string Thanks = "Thank you for playing my game!!!\\nDon't forget to send your encrypted messages to your friends ;)";

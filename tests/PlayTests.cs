@@ -2,7 +2,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
-// J3 to J8: the tutorial, the game modes, the level lists, playing a level, the in-game menu and hints.
+// The tutorial, the game modes, the level lists, playing a level, the in-game menu and hints.
 public class PlayTests
 {
     const string Check = "\uF00C", Miss = "\uF00D";

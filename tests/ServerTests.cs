@@ -5,7 +5,7 @@ using System.Net;
 using System.Net.Sockets;
 using Xunit;
 
-// J15 and J20: the world leaderboard read from the server, and the usage stats sent to it.
+// The world leaderboard read from the server, and the usage stats sent to it.
 public class ServerTests
 {
     /// <summary>Writes a leaderboard in the layout WorldLeaderboardsMenu reads: players as (id, platform, score).</summary>

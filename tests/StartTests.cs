@@ -1,7 +1,7 @@
 using System.IO;
 using Xunit;
 
-// J1 and J2: the first start and the main menu.
+// The first start and the main menu.
 public class StartTests
 {
     [Fact]
