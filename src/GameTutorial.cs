@@ -321,7 +321,7 @@ public class GameTutorial : MonoBehaviour
 
 		// With t clamped to 1, the centre tile (index 4) reaches full size at t=0.25. The others
 		// get there at t=0.125.
-		float t = time > 1.0f ? 1.0f : (time);
+		float t = time > 1.0f ? 1.0f : time;
 
 		for (int i = 0; i < SpriteObjects.Length; ++i)
 		{
@@ -673,13 +673,13 @@ public class GameTutorial : MonoBehaviour
 		{
 			// Corner colours fade in as the hint tutorial time goes from 0.5 to 1.5. At 1.0 the
 			// alpha is halved.
-			float distance = HintTutorialScript.GetTutorialTime() - 0.5f;
-			distance = Mathf.Clamp(distance, 0.0f, 1.0f);
+			float fade = HintTutorialScript.GetTutorialTime() - 0.5f;
+			fade = Mathf.Clamp(fade, 0.0f, 1.0f);
 
 			for (int i = 0; i < Indicators.Length; ++i)
 			{
 				Color color = Logic.Instance().SameCorner(i) ? Resources.Instance().LinksColors[1] : Resources.Instance().LinksColors[0];
-				color.a *= distance;
+				color.a *= fade;
 				colorsCorners[i] = color;
 			}
 		}
@@ -690,13 +690,13 @@ public class GameTutorial : MonoBehaviour
 
 		// A lerp factor of 6*deltaTime, used for the fast fade-out and the slide toward the centre
 		// tile.
-		float time5 = 6.0f * Time.deltaTime;
+		float fastLerp = 6.0f * Time.deltaTime;
 		// Remembers the step at frame start so a change made in the switch below can reset the
 		// timer.
 		Step stepLast = currentStep;
 
-		if (((int)currentStep >= (int)Step.FirstLevel0 && ((int)currentStep < (int)Step.FirstLevelPlay)) ||
-			((int)currentStep >= (int)Step.SecondLevel0 && ((int)currentStep < (int)Step.SecondLevelPlay)))
+		if ((currentStep >= Step.FirstLevel0 && currentStep < Step.FirstLevelPlay) ||
+			(currentStep >= Step.SecondLevel0 && currentStep < Step.SecondLevelPlay))
 		{
 			// Intro steps fade the help text to full white, Play steps to half alpha, and all
 			// other steps quickly to clear.
@@ -717,7 +717,7 @@ public class GameTutorial : MonoBehaviour
 		}
 		else
 		{
-			HelpText.color = Color.Lerp(HelpText.color, Color.clear, time5);
+			HelpText.color = Color.Lerp(HelpText.color, Color.clear, fastLerp);
 		}
 
 
@@ -925,7 +925,7 @@ public class GameTutorial : MonoBehaviour
 				{
 					// Slides tile 0 toward the centre tile visually. The logical swap is requested
 					// only when the step ends.
-					SpriteObjects[0].transform.position = Vector3.Lerp(SpriteObjects[0].transform.position, SpriteObjects[4].transform.position, time5);
+					SpriteObjects[0].transform.position = Vector3.Lerp(SpriteObjects[0].transform.position, SpriteObjects[4].transform.position, fastLerp);
 
 					if (time > 2.0f)
 					{
@@ -953,7 +953,7 @@ public class GameTutorial : MonoBehaviour
 
 					// Assumes exactly nine tiles. Tiles holding value 1 pulse in antiphase (+PI)
 					// to the highlighted tile.
-					for (int i = 0; i < 9; ++i)
+					for (int i = 0; i < Logic.NbrObjects; ++i)
 					{
 						if (Logic.Instance().GetTable()[i] != 1)
 						{
@@ -1179,7 +1179,7 @@ public class GameTutorial : MonoBehaviour
 				break;
 			case Step.SecondLevel5g:
 				{
-					SpriteObjects[1].transform.position = Vector3.Lerp(SpriteObjects[1].transform.position, SpriteObjects[4].transform.position, time5);
+					SpriteObjects[1].transform.position = Vector3.Lerp(SpriteObjects[1].transform.position, SpriteObjects[4].transform.position, fastLerp);
 
 					if (time > 2.0f)
 					{
@@ -1204,7 +1204,7 @@ public class GameTutorial : MonoBehaviour
 					SpriteObjects[1].transform.localScale = GetOriginalScaleObjects()[2] + addScale * 0.5f;
 					SpriteObjects[3].transform.localScale = GetOriginalScaleObjects()[3] + addScale * 0.5f;
 
-					for (int i = 0; i < 9; ++i)
+					for (int i = 0; i < Logic.NbrObjects; ++i)
 					{
 						if (Logic.Instance().GetTable()[i] != 1)
 						{
@@ -1270,7 +1270,7 @@ public class GameTutorial : MonoBehaviour
 					float add = Mathf.Sin(Time.timeSinceLevelLoad * 8.0f) * 0.08f;
 					Vector3 addScale = new Vector3(add, add, 1.0f);
 
-					for (int i = 0; i < 9; ++i)
+					for (int i = 0; i < Logic.NbrObjects; ++i)
 					{
 						// In level six, tiles holding value 7 and slot 6 pulse, while the rest
 						// ease back to their original scale.

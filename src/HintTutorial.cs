@@ -64,36 +64,36 @@ public class HintTutorial : MonoBehaviour
     /// </summary>
     public void SetSprites()
     {
-        var t = Logic.Instance().GetTable();
-        var o = Logic.Instance().GetOriginalTable();
+        var current = Logic.Instance().GetTable();
+        var original = Logic.Instance().GetOriginalTable();
 
         // Levels 0 and 1 always show the original table, ignoring hint flags and corner matches.
         if (Main.Instance().GetLevelCount() < 2)
         {
-            Objects[0].sprite = Resources.Instance().HintSpritesG(o[0] + 1);
-            Objects[1].sprite = Resources.Instance().HintSpritesG(o[1] + 1);
-            Objects[2].sprite = Resources.Instance().HintSpritesG(o[3] + 1);
+            Objects[0].sprite = Resources.Instance().HintSpritesG(original[0] + 1);
+            Objects[1].sprite = Resources.Instance().HintSpritesG(original[1] + 1);
+            Objects[2].sprite = Resources.Instance().HintSpritesG(original[3] + 1);
 
-            Objects[5].sprite = Resources.Instance().HintSpritesG(o[2] + 1);
-            Objects[6].sprite = Resources.Instance().HintSpritesG(o[1] + 1);
-            Objects[7].sprite = Resources.Instance().HintSpritesG(o[5] + 1);
+            Objects[5].sprite = Resources.Instance().HintSpritesG(original[2] + 1);
+            Objects[6].sprite = Resources.Instance().HintSpritesG(original[1] + 1);
+            Objects[7].sprite = Resources.Instance().HintSpritesG(original[5] + 1);
 
-            Objects[10].sprite = Resources.Instance().HintSpritesG(o[6] + 1);
-            Objects[11].sprite = Resources.Instance().HintSpritesG(o[7] + 1);
-            Objects[12].sprite = Resources.Instance().HintSpritesG(o[3] + 1);
+            Objects[10].sprite = Resources.Instance().HintSpritesG(original[6] + 1);
+            Objects[11].sprite = Resources.Instance().HintSpritesG(original[7] + 1);
+            Objects[12].sprite = Resources.Instance().HintSpritesG(original[3] + 1);
 
-            Objects[15].sprite = Resources.Instance().HintSpritesG(o[8] + 1);
-            Objects[16].sprite = Resources.Instance().HintSpritesG(o[7] + 1);
-            Objects[17].sprite = Resources.Instance().HintSpritesG(o[5] + 1);
+            Objects[15].sprite = Resources.Instance().HintSpritesG(original[8] + 1);
+            Objects[16].sprite = Resources.Instance().HintSpritesG(original[7] + 1);
+            Objects[17].sprite = Resources.Instance().HintSpritesG(original[5] + 1);
 
         }
         else
         {
             if (Logic.Instance().IsHintsFlags(0))
             {
-                Objects[0].sprite = Resources.Instance().HintSpritesG(o[0] + 1);
-                Objects[1].sprite = Resources.Instance().HintSpritesG(o[1] + 1);
-                Objects[2].sprite = Resources.Instance().HintSpritesG(o[3] + 1);
+                Objects[0].sprite = Resources.Instance().HintSpritesG(original[0] + 1);
+                Objects[1].sprite = Resources.Instance().HintSpritesG(original[1] + 1);
+                Objects[2].sprite = Resources.Instance().HintSpritesG(original[3] + 1);
             }
             else
             {
@@ -101,9 +101,9 @@ public class HintTutorial : MonoBehaviour
                 // matches, otherwise it is blanked.
                 if (Logic.Instance().SameCorner(0))
                 {
-                    Objects[0].sprite = Resources.Instance().HintSpritesG(t[0] + 1);
-                    Objects[1].sprite = Resources.Instance().HintSpritesG(t[1] + 1);
-                    Objects[2].sprite = Resources.Instance().HintSpritesG(t[3] + 1);
+                    Objects[0].sprite = Resources.Instance().HintSpritesG(current[0] + 1);
+                    Objects[1].sprite = Resources.Instance().HintSpritesG(current[1] + 1);
+                    Objects[2].sprite = Resources.Instance().HintSpritesG(current[3] + 1);
                 }
                 else
                 {
@@ -113,17 +113,17 @@ public class HintTutorial : MonoBehaviour
 
             if (Logic.Instance().IsHintsFlags(1))
             {
-                Objects[5].sprite = Resources.Instance().HintSpritesG(o[2] + 1);
-                Objects[6].sprite = Resources.Instance().HintSpritesG(o[1] + 1);
-                Objects[7].sprite = Resources.Instance().HintSpritesG(o[5] + 1);
+                Objects[5].sprite = Resources.Instance().HintSpritesG(original[2] + 1);
+                Objects[6].sprite = Resources.Instance().HintSpritesG(original[1] + 1);
+                Objects[7].sprite = Resources.Instance().HintSpritesG(original[5] + 1);
             }
             else
             {
                 if (Logic.Instance().SameCorner(1))
                 {
-                    Objects[5].sprite = Resources.Instance().HintSpritesG(t[2] + 1);
-                    Objects[6].sprite = Resources.Instance().HintSpritesG(t[1] + 1);
-                    Objects[7].sprite = Resources.Instance().HintSpritesG(t[5] + 1);
+                    Objects[5].sprite = Resources.Instance().HintSpritesG(current[2] + 1);
+                    Objects[6].sprite = Resources.Instance().HintSpritesG(current[1] + 1);
+                    Objects[7].sprite = Resources.Instance().HintSpritesG(current[5] + 1);
                 }
                 else
                 {
@@ -133,17 +133,17 @@ public class HintTutorial : MonoBehaviour
 
             if (Logic.Instance().IsHintsFlags(2))
             {
-                Objects[10].sprite = Resources.Instance().HintSpritesG(o[6] + 1);
-                Objects[11].sprite = Resources.Instance().HintSpritesG(o[7] + 1);
-                Objects[12].sprite = Resources.Instance().HintSpritesG(o[3] + 1);
+                Objects[10].sprite = Resources.Instance().HintSpritesG(original[6] + 1);
+                Objects[11].sprite = Resources.Instance().HintSpritesG(original[7] + 1);
+                Objects[12].sprite = Resources.Instance().HintSpritesG(original[3] + 1);
             }
             else
             {
                 if (Logic.Instance().SameCorner(2))
                 {
-                    Objects[10].sprite = Resources.Instance().HintSpritesG(t[6] + 1);
-                    Objects[11].sprite = Resources.Instance().HintSpritesG(t[7] + 1);
-                    Objects[12].sprite = Resources.Instance().HintSpritesG(t[3] + 1);
+                    Objects[10].sprite = Resources.Instance().HintSpritesG(current[6] + 1);
+                    Objects[11].sprite = Resources.Instance().HintSpritesG(current[7] + 1);
+                    Objects[12].sprite = Resources.Instance().HintSpritesG(current[3] + 1);
                 }
                 else
                 {
@@ -153,17 +153,17 @@ public class HintTutorial : MonoBehaviour
 
             if (Logic.Instance().IsHintsFlags(3))
             {
-                Objects[15].sprite = Resources.Instance().HintSpritesG(o[8] + 1);
-                Objects[16].sprite = Resources.Instance().HintSpritesG(o[7] + 1);
-                Objects[17].sprite = Resources.Instance().HintSpritesG(o[5] + 1);
+                Objects[15].sprite = Resources.Instance().HintSpritesG(original[8] + 1);
+                Objects[16].sprite = Resources.Instance().HintSpritesG(original[7] + 1);
+                Objects[17].sprite = Resources.Instance().HintSpritesG(original[5] + 1);
             }
             else
             {
                 if (Logic.Instance().SameCorner(3))
                 {
-                    Objects[15].sprite = Resources.Instance().HintSpritesG(t[8] + 1);
-                    Objects[16].sprite = Resources.Instance().HintSpritesG(t[7] + 1);
-                    Objects[17].sprite = Resources.Instance().HintSpritesG(t[5] + 1);
+                    Objects[15].sprite = Resources.Instance().HintSpritesG(current[8] + 1);
+                    Objects[16].sprite = Resources.Instance().HintSpritesG(current[7] + 1);
+                    Objects[17].sprite = Resources.Instance().HintSpritesG(current[5] + 1);
                 }
                 else
                 {
@@ -336,7 +336,7 @@ public class HintTutorial : MonoBehaviour
         // Lerp factor of 4 per second; with deltaTime above 0.25 it exceeds 1 and Color.Lerp
         // clamps, snapping straight to the target.
         var speed = Time.deltaTime * 4.0f;
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < Logic.NbrCorners; i++)
         {
             // Slots 3 and 4 follow the midpoints of tile 0 to tile 1 and tile 0 to tile 2,
             // recomputed every frame so they track moved tiles.
