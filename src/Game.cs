@@ -68,9 +68,9 @@ public class Game : MonoBehaviour
     void OnEnable()
     {
         // Message and News modes show InfoMsg in place of Info.
-        bool message = (Main.Instance().GetMode() == Main.Mode.Message || Main.Instance().GetMode() == Main.Mode.News);
-        Info.enabled = !message;
-        InfoMsg.enabled = message;
+        bool messageMode = (Main.Instance().GetMode() == Main.Mode.Message || Main.Instance().GetMode() == Main.Mode.News);
+        Info.enabled = !messageMode;
+        InfoMsg.enabled = messageMode;
 
         Menu.text = Localization.Instance().GetText(Localization.TextID.MenuIcon);
 
@@ -102,8 +102,8 @@ public class Game : MonoBehaviour
             messageEncrypted = Main.Persistent.Data.messages[Main.Instance().GetLevelCount()].text.ToCharArray();
         }
 
-        timerLevel = 60f;
-        lastTimerLevel = 60f;
+        timerLevel = Logic.TimerLevel;
+        lastTimerLevel = Logic.TimerLevel;
     }
 
     void OnDisable()
@@ -209,19 +209,19 @@ public class Game : MonoBehaviour
                 break;
 
             case Main.Mode.Easy:
-                Info.text = $"{Localization.Instance().GetText(Localization.TextID.EasyIcon)}  ({levelCount}/{500})  {Localization.Instance().GetText(Localization.TextID.EasyIcon)}";
+                Info.text = $"{Localization.Instance().GetText(Localization.TextID.EasyIcon)}  ({levelCount}/{Logic.NbrCustomLevels})  {Localization.Instance().GetText(Localization.TextID.EasyIcon)}";
                 break;
 
             case Main.Mode.TopHard:
-                Info.text = $"{Localization.Instance().GetText(Localization.TextID.TopHardIcon)}  ({levelCount}/{500})  {Localization.Instance().GetText(Localization.TextID.TopHardIcon)}";
+                Info.text = $"{Localization.Instance().GetText(Localization.TextID.TopHardIcon)}  ({levelCount}/{Logic.NbrCustomLevels})  {Localization.Instance().GetText(Localization.TextID.TopHardIcon)}";
                 break;
 
             case Main.Mode.HardNoDelta:
-                Info.text = $"{Localization.Instance().GetText(Localization.TextID.HardNoDeltaIcon)}  ({levelCount}/{500})  {Localization.Instance().GetText(Localization.TextID.HardNoDeltaIcon)}";
+                Info.text = $"{Localization.Instance().GetText(Localization.TextID.HardNoDeltaIcon)}  ({levelCount}/{Logic.NbrCustomLevels})  {Localization.Instance().GetText(Localization.TextID.HardNoDeltaIcon)}";
                 break;
 
             case Main.Mode.Daily:
-                Info.text = $"{Localization.Instance().GetText(Localization.TextID.DailyIcon)}  ({levelCount}/{24})  {Localization.Instance().GetText(Localization.TextID.DailyIcon)}";
+                Info.text = $"{Localization.Instance().GetText(Localization.TextID.DailyIcon)}  ({levelCount}/{Logic.NbrDailyLevels})  {Localization.Instance().GetText(Localization.TextID.DailyIcon)}";
                 break;
 
             case Main.Mode.Timer:
@@ -296,8 +296,8 @@ public class Game : MonoBehaviour
 
     public void Shuffle()
     {
-        timerLevel = 60f;
-        lastTimerLevel = 60f;
+        timerLevel = Logic.TimerLevel;
+        lastTimerLevel = Logic.TimerLevel;
     }
 
     /// <summary>
@@ -314,7 +314,7 @@ public class Game : MonoBehaviour
             // At level 1 or below the start is 65 so the subtraction gives 60; later levels lose 5
             // s each down to a floor of 15 s.
             if (Main.Instance().GetLevelCount() <= 1) { lastTimerLevel = 65f; }
-            lastTimerLevel = Mathf.Clamp(lastTimerLevel - 5f, 15f, 60f);
+            lastTimerLevel = Mathf.Clamp(lastTimerLevel - 5f, 15f, Logic.TimerLevel);
             timerLevel = lastTimerLevel;
 
             // Stores the shortest time limit reached so far.
@@ -380,7 +380,7 @@ public class Game : MonoBehaviour
                         Audio.Instance().OnSwitchItem();
                         Logic.Instance().Shuffle();
                         lastTimerLevel += 5f;
-                        lastTimerLevel = Mathf.Min(lastTimerLevel, 60f);
+                        lastTimerLevel = Mathf.Min(lastTimerLevel, Logic.TimerLevel);
                         timerLevel = lastTimerLevel;
 
                         // Pushes tiles outward from the origin; Item.Update lerps them back to
@@ -391,7 +391,7 @@ public class Game : MonoBehaviour
                 else
                 {
                     // While completed, shows the limit the next level will get.
-                    timerLevel = Mathf.Clamp(lastTimerLevel - 5f, 15f, 60f);
+                    timerLevel = Mathf.Clamp(lastTimerLevel - 5f, 15f, Logic.TimerLevel);
                 }
                 UpdateText();
                 break;

@@ -110,7 +110,7 @@ public class Hint : MonoBehaviour
     {
         // Frame-rate based fade rate for all hint colours.
         float t = 4f * Time.deltaTime;
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < Logic.NbrCorners; i++)
         {
             Color c = Logic.Instance().SameCorner(i) ? Color.white : Color.gray;
             Objects[(i * 5) + 0].material.color = Color.Lerp(Objects[(i * 5) + 0].material.color, c, t);

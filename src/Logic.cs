@@ -226,7 +226,7 @@ public class Logic : MonoBehaviour
 
 		Show();
 
-		ComputeoriginalCorners();
+		ComputeOriginalCorners();
 		UpdateCurrentCorners();
 
 		GameTutorial.Instance().GenerateFirstLevel();
@@ -243,7 +243,7 @@ public class Logic : MonoBehaviour
 
 		Show();
 
-		ComputeoriginalCorners();
+		ComputeOriginalCorners();
 
 		UpdateCurrentCorners();
 
@@ -263,7 +263,7 @@ public class Logic : MonoBehaviour
 
 		Show();
 
-		ComputeoriginalCorners();
+		ComputeOriginalCorners();
 
 		// The targets are taken from the solved layout first; the swaps afterwards create the
 		// state the player must undo, so this order must be kept in every tutorial level.
@@ -284,7 +284,7 @@ public class Logic : MonoBehaviour
 
 		Show();
 
-		ComputeoriginalCorners();
+		ComputeOriginalCorners();
 
 		Utilities.Swap(ref table[1], ref table[4]);
 
@@ -304,7 +304,7 @@ public class Logic : MonoBehaviour
 
 		Show();
 
-		ComputeoriginalCorners();
+		ComputeOriginalCorners();
 
 		Utilities.Swap(ref table[1], ref table[5]);
 		Utilities.Swap(ref table[2], ref table[5]);
@@ -334,7 +334,7 @@ public class Logic : MonoBehaviour
 
 		Show();
 
-		ComputeoriginalCorners();
+		ComputeOriginalCorners();
 
 		Utilities.Swap(ref table[2], ref table[6]);
 		
@@ -354,7 +354,7 @@ public class Logic : MonoBehaviour
 
 		Show();
 
-		ComputeoriginalCorners();
+		ComputeOriginalCorners();
 
 		Utilities.Swap(ref table[3], ref table[8]);
 		Utilities.Swap(ref table[8], ref table[4]);
@@ -375,7 +375,7 @@ public class Logic : MonoBehaviour
 
 		Show();
 
-		ComputeoriginalCorners();
+		ComputeOriginalCorners();
 
 		Utilities.Swap(ref table[2], ref table[6]);
 
@@ -399,7 +399,7 @@ public class Logic : MonoBehaviour
 
 		Show();
 
-		ComputeoriginalCorners();
+		ComputeOriginalCorners();
 
 		Utilities.Swap(ref table[0], ref table[6]);
 
@@ -426,7 +426,7 @@ public class Logic : MonoBehaviour
 
 		Show();
 
-		ComputeoriginalCorners();
+		ComputeOriginalCorners();
 
 		Utilities.Swap(ref table[1], ref table[0]);
 
@@ -464,7 +464,7 @@ public class Logic : MonoBehaviour
 		// Generate the secived level deliverd by the other player
 		var msg = Main.Persistent.Data.messages[Main.Instance().GetLevelCount()].level;
 
-		for (int i = 0; i < 9; i++)
+		for (int i = 0; i < NbrObjects; i++)
 		{
 			// Each cell is packed as 3 bits, cell i at bits 3*i..3*i+2, so 9 cells use 27 bits and
 			// every value is 0..7. Example: cell 2 of 0x1C0 is (0x1C0 >> 6) & 7 = 7.
@@ -475,12 +475,12 @@ public class Logic : MonoBehaviour
 
 		// Targets come from the sender's starting layout; the board is then overwritten with the
 		// layout the sender finished on, so the targets must be captured before the second decode.
-		ComputeoriginalCorners();
+		ComputeOriginalCorners();
 
 		// Generate the level where the other player has finish the level
 		msg = Main.Persistent.Data.messages[Main.Instance().GetLevelCount()].xLevel;
 
-		for (int i = 0; i < 9; i++)
+		for (int i = 0; i < NbrObjects; i++)
 		{
 			table[i] = (msg >> (3 * i)) & 7;
 		}
@@ -506,24 +506,24 @@ public class Logic : MonoBehaviour
 		int i = Main.Instance().GetLevelCount();
 		int msg = Resources.EasyLevels[i];
 
-		for (i = 0; i < 9; i++)
+		for (i = 0; i < NbrObjects; i++)
 		{
 			table[i] = (msg >> (3 * i)) & 7;
 		}
 
 		Show();
 
-		ComputeoriginalCorners();
+		ComputeOriginalCorners();
 
 		do
 		{
 			// Shuffle sufficient time to avoid complete corners
 			for (int n = 0; n < 4; n++)
-			for (i = 0; i < 9; i++)
+			for (i = 0; i < NbrObjects; i++)
 			{
 				// Range(0, 255) yields 0..254, and % 9 maps it onto an index 0..8, slightly
 				// favouring low indices.
-				int r = UnityEngine.Random.Range(0, 255) % 9;
+				int r = UnityEngine.Random.Range(0, 255) % NbrObjects;
 				Utilities.Swap(ref table[r], ref table[i]);
 			}
 			UpdateCurrentCorners();
@@ -543,14 +543,14 @@ public class Logic : MonoBehaviour
 		int i = Main.Instance().GetLevelCount();
 		int msg = Resources.HardLevels[i];
 
-		for (i = 0; i < 9; i++)
+		for (i = 0; i < NbrObjects; i++)
 		{
 			table[i] = (msg >> (3 * i)) & 7;
 		}
 
 		Show();
 
-		ComputeoriginalCorners();
+		ComputeOriginalCorners();
 
 		do
 		{
@@ -558,7 +558,7 @@ public class Logic : MonoBehaviour
 			for (int n = 0; n < 4; n++)
 			for (i = 0; i < NbrObjects; i++)
 			{
-				int r = UnityEngine.Random.Range(0, 255) % 9;
+				int r = UnityEngine.Random.Range(0, 255) % NbrObjects;
 				Utilities.Swap(ref table[r], ref table[i]);
 			}
 			UpdateCurrentCorners();
@@ -578,14 +578,14 @@ public class Logic : MonoBehaviour
 		int i = Main.Instance().GetLevelCount();
 		int msg = Resources.HardcoreLevels[i];
 
-		for (i = 0; i < 9; i++)
+		for (i = 0; i < NbrObjects; i++)
 		{
 			table[i] = (msg >> (3 * i)) & 7;
 		}
 
 		Show();
 
-		ComputeoriginalCorners();
+		ComputeOriginalCorners();
 
 		do
 		{
@@ -593,7 +593,7 @@ public class Logic : MonoBehaviour
 			for (int n = 0; n < 4; n++)
 			for (i = 0; i < NbrObjects; i++)
 			{
-				int r = UnityEngine.Random.Range(0, 255) % 9;
+				int r = UnityEngine.Random.Range(0, 255) % NbrObjects;
 				Utilities.Swap(ref table[r], ref table[i]);
 			}
 			UpdateCurrentCorners();
@@ -608,12 +608,10 @@ public class Logic : MonoBehaviour
 	{
 		int i;
 
-		// Each daily entry is built from four random bytes; the shift amounts reuse
-		// VideoAdsHoursRefresh (16) and NbrDailyLevels (24) as bit offsets, so changing either
-		// constant also changes this packing. Only the low 27 bits are read back as 9 cells of 3
-		// bits.
+		// Each daily entry is built from four random bytes. Only the low 27 bits are read back as 9
+		// cells of 3 bits.
 		for (i = 0; i < NbrDailyLevels; i++)
-			Main.Persistent.Data.dailyLevels[i] = UnityEngine.Random.Range(0, 255) | (UnityEngine.Random.Range(0, 255) << 8) | (UnityEngine.Random.Range(0, 255) << VideoAdsHoursRefresh) | (UnityEngine.Random.Range(0, 255) << NbrDailyLevels);
+			Main.Persistent.Data.dailyLevels[i] = UnityEngine.Random.Range(0, 255) | (UnityEngine.Random.Range(0, 255) << 8) | (UnityEngine.Random.Range(0, 255) << 16) | (UnityEngine.Random.Range(0, 255) << 24);
 	}
 
 	public void GenerateDaily()
@@ -646,7 +644,7 @@ public class Logic : MonoBehaviour
 			if (msg != 0)
 			{
 				// get from pregenerated level
-				for (int i = 0; i < 9; i++)
+				for (int i = 0; i < NbrObjects; i++)
 					table[i] = ((msg >> (3 * i)) & 7) % mod;
 
 				// The pregenerated value is used only on the first pass; if shuffling cannot break
@@ -656,7 +654,7 @@ public class Logic : MonoBehaviour
 			else
 			{
 				// generate a new level
-				for (int i = 0; i < 9; i++)
+				for (int i = 0; i < NbrObjects; i++)
 				{
 					table[i] = UnityEngine.Random.Range(0, 255) % mod;
 				}
@@ -664,13 +662,13 @@ public class Logic : MonoBehaviour
 
 			Show();
 
-			ComputeoriginalCorners();
+			ComputeOriginalCorners();
 
 			// Shuffle sufficient time to avoid complete corners
 			for (int k = 0; k < 4; k++)
 			for (int i = 0; i < NbrObjects; i++)
 			{
-				int r = UnityEngine.Random.Range(0, 255) % 9;
+				int r = UnityEngine.Random.Range(0, 255) % NbrObjects;
 				Utilities.Swap(ref table[r], ref table[i]);
 			}
 			UpdateCurrentCorners();
@@ -723,7 +721,7 @@ public class Logic : MonoBehaviour
 			if (msg != 0)
 			{
 				// get from pregenerated level
-				for (int i = 0; i < 9; i++)
+				for (int i = 0; i < NbrObjects; i++)
 					table[i] = ((msg >> (3 * i)) & 7) % mod;
 
 				msg = 0;
@@ -731,7 +729,7 @@ public class Logic : MonoBehaviour
 			else
 			{
 				// generate a new level
-				for (int i = 0; i < 9; i++)
+				for (int i = 0; i < NbrObjects; i++)
 				{
 					table[i] = UnityEngine.Random.Range(0, 255) % mod;
 				}
@@ -739,13 +737,13 @@ public class Logic : MonoBehaviour
 
 			Show();
 
-			ComputeoriginalCorners();
+			ComputeOriginalCorners();
 
 			// Shuffle sufficient time to avoid complete corners
 			for (int k = 0; k < 4; k++)
 			for (int i = 0; i < NbrObjects; i++)
 			{
-				int r = UnityEngine.Random.Range(0, 255) % 9;
+				int r = UnityEngine.Random.Range(0, 255) % NbrObjects;
 				Utilities.Swap(ref table[r], ref table[i]);
 			}
 			UpdateCurrentCorners();
@@ -775,13 +773,13 @@ public class Logic : MonoBehaviour
 
 			Show();
 
-			ComputeoriginalCorners();
+			ComputeOriginalCorners();
 
 			// Shuffle sufficient time to avoid complete corners
 			for (int n = 0; n < 4; n++)
 			for (int i = 0; i < NbrObjects; i++)
 			{
-				int r = UnityEngine.Random.Range(0, 255) % 9;
+				int r = UnityEngine.Random.Range(0, 255) % NbrObjects;
 				Utilities.Swap(ref table[r], ref table[i]);
 			}
 			UpdateCurrentCorners();
@@ -807,7 +805,7 @@ public class Logic : MonoBehaviour
 		table[7] = 0;
 		table[8] = 0;
 	
-		ComputeoriginalCorners();
+		ComputeOriginalCorners();
 
 		Utilities.Swap(ref table[4], ref table[2]);
 
@@ -833,7 +831,7 @@ public class Logic : MonoBehaviour
 		table[7] = 0;
 		table[8] = 0;
 
-		ComputeoriginalCorners();
+		ComputeOriginalCorners();
 
 		Utilities.Swap(ref table[3], ref table[8]);
 
@@ -860,7 +858,7 @@ public class Logic : MonoBehaviour
 			currentCorners[2] - originalCorners[2] | currentCorners[3] - originalCorners[3]) == 0);
 	}
 
-	void ComputeoriginalCorners()
+	void ComputeOriginalCorners()
 	{
 		originalCorners[0] = table[0] + table[1] + table[3];
 		originalCorners[1] = table[1] + table[2] + table[5];
@@ -872,7 +870,7 @@ public class Logic : MonoBehaviour
 
 	void ClearTable()
 	{
-		for (int i = 0; i < 9; i++)
+		for (int i = 0; i < NbrObjects; i++)
 			table[i] = 0;
 	}
 
