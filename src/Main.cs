@@ -200,7 +200,7 @@ public class Main : MonoBehaviour, IStoreListener
             public void Alloc()
             {
                 Masks = new byte[4];
-                Hashes = new int[64];
+                Hashes = new int[Logic.NbrNewsHashes];
                 HashesPos = 0;
             }
 
@@ -309,7 +309,7 @@ public class Main : MonoBehaviour, IStoreListener
             mask0 = 0;
             timerLevel = 120f;
             lastPlayDate = dt = DateTime.Now;
-            rewardCompleteDate = dt = dt;
+            rewardCompleteDate = dt;
             lastMessageDate = dt;
             lastPlayDate = lastPlayDate.AddHours(20);
             lastVideoPlayed = DateTime.Now;
@@ -398,7 +398,7 @@ public class Main : MonoBehaviour, IStoreListener
             ScienceNews.Alloc();
             HealthNews.Alloc();
 
-            dailyLevels = new int[24];
+            dailyLevels = new int[Logic.NbrDailyLevels];
             for (int i = 0; i < dailyLevels.Length; ++i)
             {
                 dailyLevels[i] = (UnityEngine.Random.Range(0, 255) << 0)
@@ -588,8 +588,7 @@ public class Main : MonoBehaviour, IStoreListener
                     for (i = 5; i < memStream.Length; i++)
                     {
                         hash = memStream.GetBuffer()[i] + hash * 257;
-                        int tmp = magic * i;
-                        memStream.GetBuffer()[i] = (byte)(memStream.GetBuffer()[i] ^ (tmp & 255));
+                        memStream.GetBuffer()[i] = (byte)(memStream.GetBuffer()[i] ^ ((magic * i) & 255));
                     }
                     memStream.GetBuffer()[1] = (byte)(hash & 0xff);
                     memStream.GetBuffer()[2] = (byte)((hash >> 8) & 0xff);
@@ -626,8 +625,7 @@ public class Main : MonoBehaviour, IStoreListener
                         int h = 0;
                         for (int i = 5; i < buffer.Length; i++)
                         {
-                            int tmp = magic * i;
-                            buffer[i] = (byte)(buffer[i] ^ (tmp & 255));
+                            buffer[i] = (byte)(buffer[i] ^ ((magic * i) & 255));
                             h = buffer[i] + h * 257;
                         }
 
@@ -705,7 +703,7 @@ public class Main : MonoBehaviour, IStoreListener
                 Data.HealthNews.AllocIfNull();
 
                 if (Data.dailyLevels == null)
-                    Data.dailyLevels = new int[24];
+                    Data.dailyLevels = new int[Logic.NbrDailyLevels];
                 if (Data.newsLevels == null)
                     Data.newsLevels = new int[256];
             }
@@ -772,13 +770,13 @@ public class Main : MonoBehaviour, IStoreListener
         ushort hash = 0;
         for (i = 0; i < (8 + 4 + 28 - 6); i++)
         {
-            hash = (ushort)(hash ^ (bytes[i + 6] << (int)(i & 7)));
+            hash = (ushort)(hash ^ (bytes[i + 6] << (i & 7)));
         }
         bytes[4] = (byte)((hash >> 0) & 255);
         bytes[5] = (byte)((hash >> 8) & 255);
         for (i = 0; i < (8 + 4 + 28 - 6); i++)
         {
-            bytes[i + 6] = (byte)(bytes[i + 6] ^ ((uniq >> (int)(i & 15)) & 255));
+            bytes[i + 6] = (byte)(bytes[i + 6] ^ ((uniq >> (i & 15)) & 255));
         }
 
         userStatsRoutine = Utilities.UploadUserStats(Localization.Instance().GetText(Localization.TextID.UserStatsLink) + Convert.ToBase64String(bytes));
@@ -811,7 +809,7 @@ public class Main : MonoBehaviour, IStoreListener
         {
             ++Persistent.Data.NbrDelta0Completed;
             Logic logic = Logic.Instance();
-            for (int c = 0; c < 4; ++c)
+            for (int c = 0; c < Logic.NbrCorners; ++c)
             {
                 int corner = logic.GetOriginalCorner(c);
                 switch (corner)
@@ -849,7 +847,7 @@ public class Main : MonoBehaviour, IStoreListener
     {
         if (mode != Mode.Tutorials)
             return false;
-        return (levelCount < 10);
+        return (levelCount < Logic.NbrTutorialLevels);
     }
 
     public bool IsInGame()
@@ -987,15 +985,15 @@ public class Main : MonoBehaviour, IStoreListener
         multiColorTime = 1;
         AdsTime = UnityEngine.Random.value * 240;
 
-        int i = 32;
-        BackgroundColorsList = new Color[(2 * i) + 3];
+        int hueCount = 32;
+        BackgroundColorsList = new Color[(2 * hueCount) + 3];
         int j = 0;
         {
             BackgroundColorsList[j++] = Color.HSVToRGB(5f / 9f, 62f / 64f, 71f / 128f);
             BackgroundColorsList[j++] = Color.gray * 0.5f;
             BackgroundColorsList[j++] = Color.gray * 0.25f;
-            for (int c = 0; c < i; c++) BackgroundColorsList[j++] = Color.HSVToRGB(c / (float)i, 62f / 64f, 71f / 128f);
-            for (int c = 0; c < i; c++) { BackgroundColorsList[j] = Color.Lerp(BackgroundColorsList[j - i], Color.gray, 0.5f); ++j; }
+            for (int c = 0; c < hueCount; c++) BackgroundColorsList[j++] = Color.HSVToRGB(c / (float)hueCount, 62f / 64f, 71f / 128f);
+            for (int c = 0; c < hueCount; c++) { BackgroundColorsList[j] = Color.Lerp(BackgroundColorsList[j - hueCount], Color.gray, 0.5f); ++j; }
         }
         if (Persistent.Data.BackgroundColorIndex < 0)
         {
@@ -1033,25 +1031,25 @@ public class Main : MonoBehaviour, IStoreListener
         if (newIndex < 0)
             return false;
 
-        int S = UnityEngine.Random.Range(0, 7) + 2;
-        if (S < 2) S = 2;
-        else if (S > 8) S = 8;
+        int mod = UnityEngine.Random.Range(0, 7) + 2;
+        if (mod < 2) mod = 2;
+        else if (mod > 8) mod = 8;
 
         int[] solution = new int[9];
-        int[] masks = new int[4];
-        int[] xMasks = new int[4];
+        int[] corners = new int[4];
+        int[] xCorners = new int[4];
 
         int level = 0;
         int xLevel = 0;
         do
         {
-            for (int i = 0; i < 9; ++i) solution[i] = (UnityEngine.Random.Range(0, 255)) % S;
+            for (int i = 0; i < 9; ++i) solution[i] = (UnityEngine.Random.Range(0, 255)) % mod;
 
             level = solution[0] | (solution[1] << 3) | (solution[2] << 6) | (solution[3] << 9) | (solution[4] << 12) | (solution[5] << 15) | (solution[6] << 18) | (solution[7] << 21) | (solution[8] << 24);
-            masks[0] = solution[0] + solution[1] + solution[3];
-            masks[1] = solution[1] + solution[2] + solution[5];
-            masks[2] = solution[3] + solution[6] + solution[7];
-            masks[3] = solution[5] + solution[7] + solution[8];
+            corners[0] = solution[0] + solution[1] + solution[3];
+            corners[1] = solution[1] + solution[2] + solution[5];
+            corners[2] = solution[3] + solution[6] + solution[7];
+            corners[3] = solution[5] + solution[7] + solution[8];
 
             for (int x = 0; x < 4; ++x)
             {
@@ -1062,13 +1060,13 @@ public class Main : MonoBehaviour, IStoreListener
                 }
             }
             xLevel = solution[0] | (solution[1] << 3) | (solution[2] << 6) | (solution[3] << 9) | (solution[4] << 12) | (solution[5] << 15) | (solution[6] << 18) | (solution[7] << 21) | (solution[8] << 24);
-            xMasks[0] = solution[0] + solution[1] + solution[3];
-            xMasks[1] = solution[1] + solution[2] + solution[5];
-            xMasks[2] = solution[3] + solution[6] + solution[7];
-            xMasks[3] = solution[5] + solution[7] + solution[8];
+            xCorners[0] = solution[0] + solution[1] + solution[3];
+            xCorners[1] = solution[1] + solution[2] + solution[5];
+            xCorners[2] = solution[3] + solution[6] + solution[7];
+            xCorners[3] = solution[5] + solution[7] + solution[8];
 
         }
-        while (((xMasks[0] - masks[0]) | (xMasks[1] - masks[1]) | (xMasks[2] - masks[2]) | (xMasks[3] - masks[3])) == 0);
+        while (((xCorners[0] - corners[0]) | (xCorners[1] - corners[1]) | (xCorners[2] - corners[2]) | (xCorners[3] - corners[3])) == 0);
 
         Persistent.Data.messages[newIndex].completed = false;
         Persistent.Data.messages[newIndex].thanksLevel = false;
@@ -1566,8 +1564,8 @@ public class Main : MonoBehaviour, IStoreListener
             return;
 
         DateTime now = DateTime.Now;
-        double days = (now - Persistent.Data.lastMessageDate).TotalHours;
-        int nbrForceEnvelopes = (int)(days / 6);
+        double hours = (now - Persistent.Data.lastMessageDate).TotalHours;
+        int nbrForceEnvelopes = (int)(hours / 6);
         if (nbrForceEnvelopes > 4)
             nbrForceEnvelopes = 4;
 
