@@ -64,7 +64,7 @@ public class GameLevelSelection : MonoBehaviour
 
         // The default is 500 levels. Daily uses 24. News starts at 0 until the download finishes,
         // which keeps the fill loop empty until then.
-        nbr = 500;
+        nbr = Logic.NbrCustomLevels;
         switch (Main.Instance().GetMode())
         {
             case Main.Mode.Easy:
@@ -82,7 +82,7 @@ public class GameLevelSelection : MonoBehaviour
                 Main.Persistent.Data.levels500Tried = true;
                 break;
             case Main.Mode.Daily:
-                    nbr = 24;
+                    nbr = Logic.NbrDailyLevels;
                 levelMask = Main.Persistent.Data.DailyLevelMasks;
                 Main.Persistent.Data.dailyLevelTried = true;
                 break;
@@ -343,22 +343,22 @@ public class GameLevelSelection : MonoBehaviour
                         // Each article is identified by the hash of its timestamp. An article
                         // whose hash is not in the remembered ring counts as unseen.
                         int v = n.timestamp.GetHashCode();
-                        bool isNewNews = false;
+                        bool isKnownNews = false;
                         for (int i = 0; i < news.Hashes.Length; i++)
                         {
                             if (news.Hashes[i] == v)
                             {
-                                isNewNews = true;
+                                isKnownNews = true;
                                 break;
                             }
                         }
-                        if (!isNewNews)
+                        if (!isKnownNews)
                         {
                             // An unseen article at position n clears completion bit n and draws a
                             // fresh random level seed. Each category owns 32 seed slots, so
                             // category index k times 32 plus n selects the slot.
                             news.Masks[newLevel >> 3] &= (byte)~(1 << (newLevel & 7));
-                            Main.Persistent.Data.newsLevels[newLevel + (int)Main.Instance().GetNews() * 32] = UnityEngine.Random.Range(0, 255) | (UnityEngine.Random.Range(0, 255) << 8) | (UnityEngine.Random.Range(0, 255) << 16) | (UnityEngine.Random.Range(0, 255) << 24);
+                            Main.Persistent.Data.newsLevels[newLevel + (int)Main.Instance().GetNews() * Logic.NbrNewsLevels] = UnityEngine.Random.Range(0, 255) | (UnityEngine.Random.Range(0, 255) << 8) | (UnityEngine.Random.Range(0, 255) << 16) | (UnityEngine.Random.Range(0, 255) << 24);
                             news.Hashes[news.HashesPos] = v;
                             // The hash ring holds 64 entries, with the position wrapping at 0x3f.
                             // Once it is full, the oldest hashes are overwritten.

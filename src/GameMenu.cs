@@ -195,9 +195,9 @@ public class GameMenu : MonoBehaviour
             {
                 // The span is negative here, so hours, minutes and seconds are negated to print
                 // positive, e.g. 1 h 5 min left gives 01:05:00.
-                var seconds  = (int)-timeSpan.Seconds;
-                var minutes  = (int)-timeSpan.Minutes;
-                var hours    = (int)-timeSpan.Hours;
+                var seconds  = -timeSpan.Seconds;
+                var minutes  = -timeSpan.Minutes;
+                var hours    = -timeSpan.Hours;
                 PlayVideo.text = Localization.Instance().GetText(Localization.TextID.NextUpdateIcon) + "  " +  string.Format ("{0:00}:{1:00}:{2:00}", hours, minutes, seconds) + "  " + Localization.Instance().GetText(Localization.TextID.MovieIcon);
                 ButtonImage.color = Resources.Instance().MessageColors[0] * 0.5f;
             }

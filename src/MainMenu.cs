@@ -91,10 +91,10 @@ public class MainMenu : MonoBehaviour
 
     void UpdateColorMode()
     {
-        bool b = Main.Instance().IsNoColor();
+        bool nocolor = Main.Instance().IsNoColor();
         // Loops over originalImages.Length, so Buttons must have at least that many entries.
         for (int i = 0; i < originalImages.Length; i++)
-            Buttons[i].sprite = b ? Resources.Instance().NoColor : originalImages[i];
+            Buttons[i].sprite = nocolor ? Resources.Instance().NoColor : originalImages[i];
     }
     
 

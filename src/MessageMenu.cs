@@ -38,14 +38,14 @@ public class MessageMenu : MonoBehaviour
             GameObject.Destroy(t.gameObject);
         deltaY = 0.0f;
         // Scrollbar value 1 is the top, so the list opens scrolled to the top.
-        lastY = scrollRect.verticalScrollbar.value = scrollRect.verticalScrollbar.value = 1f;
+        lastY = scrollRect.verticalScrollbar.value = 1f;
     }
         
 
     private void Add(int id)
     {
-        bool comp = Main.Persistent.Data.messages[id].completed;
-        GameObject go = Instantiate(comp ? Prefab1 : Prefab0) as GameObject;
+        bool completed = Main.Persistent.Data.messages[id].completed;
+        GameObject go = Instantiate(completed ? Prefab1 : Prefab0);
         MessageController mc = go.GetComponent<MessageController>();
         mc.Id = id;
         mc.From.text = " " + Localization.Instance().GetText(Localization.TextID.StatsIcon) + 
@@ -59,11 +59,11 @@ public class MessageMenu : MonoBehaviour
             Main.Persistent.Data.messages[id].level, 
             Main.Persistent.Data.messages[id].xLevel);
         mc.ButtonText.text = Localization.Instance().
-            GetText(comp ? Localization.TextID.Complete : Localization.TextID.Start);
-        mc.Message.text = comp ? Main.Persistent.Data.messages[id].text : new string(result);
+            GetText(completed ? Localization.TextID.Complete : Localization.TextID.Start);
+        mc.Message.text = completed ? Main.Persistent.Data.messages[id].text : new string(result);
         go.transform.SetParent(ContentPanel.transform);
         go.transform.localScale = Vector3.one;
-        if (comp == false)
+        if (completed == false)
         {
             // In shareware mode, unsolved messages without thanksLevel get a greyed button and no
             // click listener, so they cannot be started.
@@ -97,7 +97,7 @@ public class MessageMenu : MonoBehaviour
         deltaY = 0.0f;
         lastY = scrollRect.verticalScrollbar.value = 1f;
 
-        int count0 = 0, count1 = 0;
+        int unsolvedCount = 0, solvedCount = 0;
         // Messages with level or xLevel equal to 0 are never listed. The two passes put unsolved
         // messages above solved ones.
         for (int i = 0; i < Main.Persistent.Data.messages.Length; i++)
@@ -107,7 +107,7 @@ public class MessageMenu : MonoBehaviour
                 Main.Persistent.Data.messages[i].completed == false)
             {
                 Add(i);
-                count0++;
+                unsolvedCount++;
             }
         for (int i = 0; i < Main.Persistent.Data.messages.Length; i++)
             if (
@@ -116,13 +116,13 @@ public class MessageMenu : MonoBehaviour
                 Main.Persistent.Data.messages[i].completed == true)
             {
                 Add(i);
-                count1++;
+                solvedCount++;
             }
 
         Current.text = 
-            Localization.Instance().GetText(Localization.TextID.EnvelopeClose) + " x " + count0
+            Localization.Instance().GetText(Localization.TextID.EnvelopeClose) + " x " + unsolvedCount
             + " | " +
-            Localization.Instance().GetText(Localization.TextID.EnvelopeOpen) + " x " + count1;
+            Localization.Instance().GetText(Localization.TextID.EnvelopeOpen) + " x " + solvedCount;
     }
     private void OnMouseDrag()
     {

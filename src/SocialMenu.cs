@@ -72,9 +72,9 @@ public class SocialMenu : MonoBehaviour
     
     void UpdateColorMode()
     {
-        bool b = Main.Instance().IsNoColor();
+        bool nocolor = Main.Instance().IsNoColor();
         for (int i = 0; i < this.originalImages.Length; i++)
-            Buttons[i].sprite = b ? Resources.Instance().NoColor : this.originalImages[i];
+            Buttons[i].sprite = nocolor ? Resources.Instance().NoColor : this.originalImages[i];
     }
     
 

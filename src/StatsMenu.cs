@@ -84,9 +84,9 @@ public class StatsMenu : MonoBehaviour
         if (Input.GetKeyUp(KeyCode.Escape))
 		    Main.Instance().OnBackMenu();
 
-        // 512 >> 4 is 32 random picks per frame. Repeat picks and already-settled slots do
+        // 32 random picks per frame. Repeat picks and already-settled slots do
         // nothing.
-        for (int i = 0; i < 512 >> 4; i++)
+        for (int i = 0; i < 32; i++)
         {
             int rand = UnityEngine.Random.Range(0, this.text.Length);
             if(text[rand] != source[rand])    

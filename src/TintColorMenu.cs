@@ -39,7 +39,7 @@ public class TintColorMenu : MonoBehaviour
         foreach (Transform t in ContentPanel.transform)
             GameObject.Destroy(t.gameObject);
         deltaY = 0.0f;
-        lastY = scrollRect.verticalScrollbar.value = scrollRect.verticalScrollbar.value = 1f;
+        lastY = scrollRect.verticalScrollbar.value = 1f;
     }
     
     void OnEnable()
@@ -56,21 +56,20 @@ public class TintColorMenu : MonoBehaviour
         int currentListCount = Main.Instance().BackgroundColorsList.Length;
         for(int i = 0 ; i < currentListCount ; i++)
         {
-            GameObject go = Instantiate(Prefab0) as GameObject;
+            GameObject go = Instantiate(Prefab0);
             TintColorItemController cc = go.GetComponent<TintColorItemController>();
             cc.Id = i;
             go.transform.SetParent(ContentPanel.transform);
             go.transform.localScale = Vector3.one;
 
             Button button = go.GetComponent<Button>();
-            button = go.GetComponent<Button>();
             go.GetComponent<Image>().color = Main.Instance().BackgroundColorsList[i];
             button.onClick.AddListener(cc.TaskOnClick);
         }
 
         for(int i = 0 ; i < imageForRandomColor.Length ; i++)
         {
-            GameObject go = Instantiate(Prefab1) as GameObject;
+            GameObject go = Instantiate(Prefab1);
             TintColorItemControllerRandom cc = go.GetComponent<TintColorItemControllerRandom>();
             // Random tiles get ids just past the preset ids. With 10 presets and 5 tiles, the ids
             // are 10 to 14.

@@ -453,7 +453,7 @@ public class Utilities : MonoBehaviour
 					{
 						// At most 32 items are kept in total since ResetDownload. Later items are
 						// ignored.
-						if(AllNews.Count < 32)
+						if(AllNews.Count < Logic.NbrNewsLevels)
 						{
 							AllNews.Add(news);
 						}
@@ -512,8 +512,7 @@ public class Utilities : MonoBehaviour
 	public static string PrintBytes(byte[] byteArray) {
 		StringBuilder byteString = new StringBuilder("{ ");
 		for (var i = 0; i < byteArray.Length; i++) {
-			var b = byteArray[i];
-			byteString.Append(b);
+			byteString.Append(byteArray[i]);
 			if (i < byteArray.Length - 1) { byteString.Append(", "); }
 		}
 		// An empty array gives "{  }". {1,2} gives "{ 1, 2 }".

@@ -77,15 +77,15 @@ public class WorldLeaderboardsMenu : MonoBehaviour
             return;
         }
         
-        ushort achievementsCnt = BitConverter.ToUInt16(leaderboard, 0);
+        ushort playerCount = BitConverter.ToUInt16(leaderboard, 0);
         // Each achievement's world completion count is a ushort after the leading count, so entry
         // n sits at byte offset 2n+2; with achievementsPos 3 that is offset 8.
-        ushort achievements = BitConverter.ToUInt16(leaderboard, 2 * (int)achievementsPos + 2);  
+        ushort completedCount = BitConverter.ToUInt16(leaderboard, 2 * (int)achievementsPos + 2);  
         // A zero player count is clamped to 1 so the percentage below divides by a non-zero value
         // and shows 0% instead of NaN.
-        if (achievementsCnt == 0) 
+        if (playerCount == 0) 
         {
-            achievementsCnt = 1;
+            playerCount = 1;
         }
         
         String name = AchievementsMenu.GetString(achievementsPos);
@@ -100,7 +100,7 @@ public class WorldLeaderboardsMenu : MonoBehaviour
         wsc.Completed.text = Localization.Instance().GetText(completed ? Localization.TextID.Yes : Localization.TextID.No);
         // With 50 of 200 players, 50/200 = 0.25 prints as "25%"; the format keeps at most two
         // decimals.
-        wsc.WorldCompleted.text = ((float)achievements/(float)achievementsCnt).ToString("#0.##%");
+        wsc.WorldCompleted.text = ((float)completedCount/(float)playerCount).ToString("#0.##%");
         go.transform.SetParent(ContentPanel.transform);
         go.transform.localScale = Vector3.one;
     }
@@ -219,11 +219,11 @@ public class WorldLeaderboardsMenu : MonoBehaviour
             AddPlayerHighScores(false);
         }
         
-        uint hash = (uint) BitConverter.ToUInt32(leaderboard, 402 + 8 * highScorePos);
-        uint score = (uint) BitConverter.ToUInt32(leaderboard, 402 + 8 * highScorePos + 4);
+        uint hash = BitConverter.ToUInt32(leaderboard, 402 + 8 * highScorePos);
+        uint score = BitConverter.ToUInt32(leaderboard, 402 + 8 * highScorePos + 4);
         // For example, a word of 0x3000002A gives platform 3 and score 42.
         uint platformId = (score >> 28);
-        score &= (uint) (((uint)1 << 28) - 1);
+        score &= ((uint)1 << 28) - 1;
         
         // An entry carrying the player's own id has its hash inverted before the name lookup, so
         // the listed row does not resolve to the local player's name.
