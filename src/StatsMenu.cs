@@ -84,8 +84,7 @@ public class StatsMenu : MonoBehaviour
         if (Input.GetKeyUp(KeyCode.Escape))
 		    Main.Instance().OnBackMenu();
 
-        // 32 random picks per frame. Repeat picks and already-settled slots do
-        // nothing.
+        // 32 random picks per frame. Repeat picks and already-settled slots do nothing.
         for (int i = 0; i < 32; i++)
         {
             int rand = UnityEngine.Random.Range(0, this.text.Length);
