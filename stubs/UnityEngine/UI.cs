@@ -70,15 +70,15 @@ namespace UnityEngine.UI
     {
         public enum ContentType { Standard, Autocorrected, IntegerNumber, DecimalNumber, Alphanumeric, Name, EmailAddress, Password, Pin, Custom }
         public class OnChangeEvent : UnityEvent<string> { }
-        private string value = "";
+        private string content = "";
         public ContentType contentType;
         public OnChangeEvent onValueChanged = new OnChangeEvent();
         internal override void OnCloned() { onValueChanged = new OnChangeEvent(); }
 
         public string text
         {
-            get { return value; }
-            set { this.value = value ?? ""; onValueChanged.Invoke(this.value); }
+            get { return content; }
+            set { content = value ?? ""; onValueChanged.Invoke(content); }
         }
     }
 
