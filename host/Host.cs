@@ -101,7 +101,7 @@ public class Host
     {
         var game = tutorials.GetComponent<GameTutorial>();
         var board = Tiles(tutorials, typeof(ItemTutorial), out game.SpriteObjects, out game.TextObjects, out game.TextShadowObjects);
-        game.SpriteObjectsBackground = Renderers(board, "background", 9);
+        game.SpriteObjectsBackground = Renderers(board, "background", Logic.NbrObjects);
         game.Links = Enumerable.Range(0, 4).Select(i => Child(board, "link" + i)).ToArray();
         foreach (var link in game.Links) link.AddComponent<MeshRenderer>();
         game.HintTutorialScript = Child(board, "HintTutorial").AddComponent<HintTutorial>();
@@ -113,10 +113,10 @@ public class Host
     GameObject Tiles(GameObject screen, Type item, out SpriteRenderer[] sprites, out TextMesh[] numbers, out TextMesh[] shadows)
     {
         var board = Child(screen, "Board");
-        sprites = new SpriteRenderer[9];
-        numbers = new TextMesh[9];
-        shadows = new TextMesh[9];
-        for (int i = 0; i < 9; i++)
+        sprites = new SpriteRenderer[Logic.NbrObjects];
+        numbers = new TextMesh[Logic.NbrObjects];
+        shadows = new TextMesh[Logic.NbrObjects];
+        for (int i = 0; i < Logic.NbrObjects; i++)
         {
             var tile = Child(board, "obj" + i);
             tile.transform.position = new Vector3((i % 3 - 1) * 2f, (1 - i / 3) * 2f, 0);
@@ -150,13 +150,13 @@ public class Host
     /// <summary>Gives every public field the scene would have set a plain object of its type.</summary>
     void Fill(Component c)
     {
-        var owner = c.GetType();
-        foreach (var f in owner.GetFields(BindingFlags.Instance | BindingFlags.Public))
+        var type = c.GetType();
+        foreach (var f in type.GetFields(BindingFlags.Instance | BindingFlags.Public))
         {
             var value = f.GetValue(c);
             if (value is Array a ? a.Length > 0 : value != null && !(value is UnityEngine.Object)) continue;
             if (value is UnityEngine.Object o && o) continue;
-            string key = owner.Name + "." + f.Name;
+            string key = type.Name + "." + f.Name;
             if (f.FieldType.IsArray)
             {
                 var element = f.FieldType.GetElementType();
@@ -257,8 +257,7 @@ public class Host
         var method = type.GetMethods(BindingFlags.Instance | BindingFlags.Public)
             .Where(m => m.Name == parts[1])
             .OrderBy(m => arg == null ? m.GetParameters().Length : Math.Abs(m.GetParameters().Length - 1)).First();
-        var parameters = method.GetParameters();
-        var args = parameters.Select((p, i) => i == 0 && arg != null ? Convert(arg, p.ParameterType) : p.DefaultValue).ToArray();
+        var args = method.GetParameters().Select((p, i) => i == 0 && arg != null ? Convert(arg, p.ParameterType) : p.DefaultValue).ToArray();
         method.Invoke(component, args);
     }
 

@@ -10,10 +10,10 @@ public class PlayTests
     /// <summary>Drags tiles until the board in view holds its solved layout (or the level completes).</summary>
     static void Solve(Scene scene)
     {
-        int[] t = Logic.Instance().GetTable(), o = Logic.Instance().GetOriginalTable();
-        for (int i = 0; i < 9 && !Logic.Instance().IsCompleted(); i++)
-            if (t[i] != o[i])
-                scene.Run($"drag obj{i} obj{Enumerable.Range(i + 1, 8 - i).First(k => t[k] == o[i] && t[k] != o[k])}");
+        int[] table = Logic.Instance().GetTable(), original = Logic.Instance().GetOriginalTable();
+        for (int i = 0; i < Logic.NbrObjects && !Logic.Instance().IsCompleted(); i++)
+            if (table[i] != original[i])
+                scene.Run($"drag obj{i} obj{Enumerable.Range(i + 1, 8 - i).First(k => table[k] == original[i] && table[k] != original[k])}");
     }
 
     /// <summary>The level numbers listed on screen.</summary>
@@ -114,12 +114,12 @@ public class PlayTests
         {
             scene.Run("tap 2", "wait 0.5");
             var logic = Logic.Instance();
-            for (int c = 0; c < 4; c++)
+            for (int c = 0; c < Logic.NbrCorners; c++)
             {
                 int target = logic.GetOriginalCorner(c), delta = logic.GetCorner(c) - target;
                 Assert.Contains($"Indicators{c}: {target} {{{(delta > 0 ? "+" : "")}{(delta == 0 ? Check : delta.ToString())}}}", scene.Last);
             }
-            var targets = Enumerable.Range(0, 4).Select(logic.GetOriginalCorner).ToArray();
+            var targets = Enumerable.Range(0, Logic.NbrCorners).Select(logic.GetOriginalCorner).ToArray();
             Solve(scene);
             Assert.Contains($"Indicators3: {targets[3]} {{{Check}}}", scene.Last);
             Assert.Contains("(4/500)", scene.Run("wait 3"));
@@ -185,7 +185,7 @@ public class PlayTests
         }
     }
 
-    // The rules the jobs rest on.
+    // The game's rules.
 
     [Fact]
     public void TutorialLevelsCompleteByTheirOwnRule()

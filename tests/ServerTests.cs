@@ -38,9 +38,9 @@ public class ServerTests
             scene.Start("file://" + scene.Data);
             Main.Persistent.Data.langSelected = true;
             scene.Run("click Main.OnWorldLeaderboardsMenu", "wait 3");
-            var names = Resources.Instance();
-            Assert.Contains(Line(names.GetNameFromId(0x9E3779B9), 1, Localization.TextID.AndroidIcon, 412), scene.Last);
-            Assert.Contains(Line(names.GetNameFromId(0x7F4A7C15), 2, Localization.TextID.WindowsIcon, 305), scene.Last);
+            var resources = Resources.Instance();
+            Assert.Contains(Line(resources.GetNameFromId(0x9E3779B9), 1, Localization.TextID.AndroidIcon, 412), scene.Last);
+            Assert.Contains(Line(resources.GetNameFromId(0x7F4A7C15), 2, Localization.TextID.WindowsIcon, 305), scene.Last);
             // The player, unranked among so few, heads the list and closes it at the extrapolated place.
             Assert.Equal(2, scene.Last.Split('\n').Count(l => l == "Position: #513"));
             // The label shows the real users and the player, not the count raised for the extrapolation.
